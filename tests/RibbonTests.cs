@@ -27,6 +27,11 @@ public class RibbonTests
         overkill.CommandHandler.Execute(overkill);
 
         Assert.Equal(new[] { "iofficeExportToFile ", "_-Overkill All \n\n" }, doc.CommandLine);
+
+        // With no drawing open, a click sends nothing and does not throw.
+        Application.DocumentManager.MdiActiveDocument = null;
+        export.CommandHandler.Execute(export);
+        overkill.CommandHandler.Execute(overkill);
     }
 
     [Fact]

@@ -20,8 +20,9 @@ namespace DWG2XMLRibbon
             if (_button != null)
             {
                 // Queued to the active document's command line with activation, no echo; the last
-                // argument makes it wrap any running command. Throws if no document is active.
-                Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.SendStringToExecute(
+                // argument makes it wrap any running command. Nothing is sent when no document is
+                // active.
+                Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument?.SendStringToExecute(
                     (string)_button.CommandParameter, true, false, true);
             }
             else
@@ -37,7 +38,7 @@ namespace DWG2XMLRibbon
                     RibbonMenuItem _comboBoxItem = parameter as RibbonMenuItem;
                     if (_comboBoxItem != null)
                     {
-                        Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.SendStringToExecute(
+                        Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument?.SendStringToExecute(
                             (string)_comboBoxItem.CommandParameter, true, false, true);
                     }
                 }

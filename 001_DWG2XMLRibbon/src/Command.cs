@@ -42,7 +42,7 @@ namespace DWG2XMLRibbon
             }
         }
 
-        // Called when document activated/became current
+        // Called when document activated/became current and when the ribbon palette loads
 
         public void UpdateLayout()
         {

@@ -8,8 +8,8 @@ using System.IO;
 namespace DWG2XMLRibbon
 {
     /// <summary>
-    /// Runs when the add-in loads; builds the ribbon tab, rebuilds it when the ribbon palette loads
-    /// and re-adds it when a drawing is activated.
+    /// Runs when the add-in loads; builds the ribbon tab, and re-adds it when the ribbon palette
+    /// loads or a drawing is activated without it.
     /// </summary>
     public class Initialization : IExtensionApplication
     {
@@ -21,15 +21,13 @@ namespace DWG2XMLRibbon
             RibbonServices.CreateRibbonPaletteSet();
 
             // The palette may not exist yet at Initialize, so the tab is built again once it
-            // loads.
+            // loads, if it is missing.
             RibbonServices.RibbonPaletteSet.Loaded += RibbonPaletteSet_Loaded;
          
             Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.DocumentActivated +=
                 DocumentManager_DocumentActivated;
 
             cmd = new Command();
-            // Each call to DoIt adds a new tab, so loading the palette after this call can leave
-            // the tab added twice.
             cmd.DoIt();
 
             FixTrustedLocation();
@@ -58,7 +56,7 @@ namespace DWG2XMLRibbon
         void RibbonPaletteSet_Loaded(object sender, EventArgs e)
         {
             cmd = new Command();
-            cmd.DoIt();
+            cmd.UpdateLayout();
         }
 
         public void Terminate()

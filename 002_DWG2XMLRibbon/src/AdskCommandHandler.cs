@@ -25,7 +25,7 @@ namespace DWG2XMLRibbon
             // The flags activate the document, skip wrap-up for inactive documents and echo the
             // command on the command line.
             if (rb != null)
-                Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.SendStringToExecute((string)rb.CommandParameter, true, false, true);
+                Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument?.SendStringToExecute((string)rb.CommandParameter, true, false, true);
             else if (parameter is Autodesk.Windows.RibbonTextBox)
             {
                 Autodesk.Windows.RibbonTextBox rtb = parameter as Autodesk.Windows.RibbonTextBox;
@@ -34,7 +34,7 @@ namespace DWG2XMLRibbon
             else if (parameter is Autodesk.Windows.RibbonMenuItem)
             {
                 var mi = parameter as Autodesk.Windows.RibbonMenuItem;
-                Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.SendStringToExecute((string)mi.CommandParameter, true, false, true);
+                Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument?.SendStringToExecute((string)mi.CommandParameter, true, false, true);
             }
         }
         #endregion
