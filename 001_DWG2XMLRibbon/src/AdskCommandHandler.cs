@@ -35,11 +35,11 @@ namespace DWG2XMLRibbon
                 }
                 else
                 {
-                    RibbonMenuItem _comboBoxItem = parameter as RibbonMenuItem;
-                    if (_comboBoxItem != null)
+                    RibbonMenuItem _menuItem = parameter as RibbonMenuItem;
+                    if (_menuItem != null)
                     {
                         Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument?.SendStringToExecute(
-                            (string)_comboBoxItem.CommandParameter, true, false, true);
+                            (string)_menuItem.CommandParameter, true, false, true);
                     }
                 }
             }

@@ -164,18 +164,18 @@ namespace DWG2XMLRibbon
             runProgram.Size = RibbonItemSize.Large;
 
             // Create the button for the export settings
-            RibbonButton searchSimilar = new RibbonButton();
-            searchSimilar.Text = "Settings";
-            searchSimilar.CommandParameter = "iofficeexpdlg ";
-            searchSimilar.ShowText = true;
-            searchSimilar.CommandHandler = new AdskCommandHandler();
-            searchSimilar.Orientation = System.Windows.Controls.Orientation.Vertical;
-            searchSimilar.LargeImage = GetImageSource("settings.png");
-            searchSimilar.ShowImage = true;
-            searchSimilar.Size = RibbonItemSize.Large;
+            RibbonButton exportSettings = new RibbonButton();
+            exportSettings.Text = "Settings";
+            exportSettings.CommandParameter = "iofficeexpdlg ";
+            exportSettings.ShowText = true;
+            exportSettings.CommandHandler = new AdskCommandHandler();
+            exportSettings.Orientation = System.Windows.Controls.Orientation.Vertical;
+            exportSettings.LargeImage = GetImageSource("settings.png");
+            exportSettings.ShowImage = true;
+            exportSettings.Size = RibbonItemSize.Large;
 
             pSource.Items.Add(runProgram);
-            pSource.Items.Add(searchSimilar);
+            pSource.Items.Add(exportSettings);
         }
 
 
@@ -264,12 +264,12 @@ namespace DWG2XMLRibbon
 			ddShortButton.Items.Add(runoverkill);
 			
 			// Audit: Evaluates the integrity of a drawing and correct some errors.
-			RibbonMenuItem searchsimilar = new RibbonMenuItem();
-			searchsimilar.CommandParameter = "iofficeDrawingAudit ";
-			searchsimilar.CommandHandler = new AdskCommandHandler();
-			searchsimilar.ToolTip = "Evaluates the integrity of a drawing and correct some errors.";
-			searchsimilar.Text = "Audit";	
-			ddShortButton.Items.Add(searchsimilar);
+			RibbonMenuItem audit = new RibbonMenuItem();
+			audit.CommandParameter = "iofficeDrawingAudit ";
+			audit.CommandHandler = new AdskCommandHandler();
+			audit.ToolTip = "Evaluates the integrity of a drawing and correct some errors.";
+			audit.Text = "Audit";	
+			ddShortButton.Items.Add(audit);
 			
 			// Purge: Removes unused named items, such as block definitions and layers, from the drawing.
 			RibbonMenuItem purge = new RibbonMenuItem();
@@ -283,12 +283,12 @@ namespace DWG2XMLRibbon
 			ddShortButton.Items.Add(new RibbonSeparator());
 			
 			// Units: Controls coordinate and angle display formats and precision.
-			RibbonMenuItem settings = new RibbonMenuItem();
-			settings.CommandParameter = "_UNITS ";
-			settings.CommandHandler = new AdskCommandHandler();
-			settings.ToolTip = "Controls coordinate and angle display formats and precision.";
-			settings.Text = "Units";	
-			ddShortButton.Items.Add(settings);
+			RibbonMenuItem units = new RibbonMenuItem();
+			units.CommandParameter = "_UNITS ";
+			units.CommandHandler = new AdskCommandHandler();
+			units.ToolTip = "Controls coordinate and angle display formats and precision.";
+			units.Text = "Units";	
+			ddShortButton.Items.Add(units);
 			
 			// Extents: Zooms out to see entire drawing.
 			RibbonMenuItem zoe = new RibbonMenuItem();
@@ -302,12 +302,12 @@ namespace DWG2XMLRibbon
 			ddShortButton.Items.Add(new RibbonSeparator());
 			
 			// Lineweight: Changes all Lineweight to default.
-			RibbonMenuItem empreender = new RibbonMenuItem();
-			empreender.CommandParameter = "iofficeDrawingLineweight ";
-			empreender.CommandHandler = new AdskCommandHandler();
-			empreender.ToolTip = "Changes all Lineweight to default.";
-			empreender.Text = "Lineweight";	
-			ddShortButton.Items.Add(empreender);
+			RibbonMenuItem lineweight = new RibbonMenuItem();
+			lineweight.CommandParameter = "iofficeDrawingLineweight ";
+			lineweight.CommandHandler = new AdskCommandHandler();
+			lineweight.ToolTip = "Changes all Lineweight to default.";
+			lineweight.Text = "Lineweight";	
+			ddShortButton.Items.Add(lineweight);
 		}
 
         void addHelpPanel(RibbonTab ribTab)
