@@ -97,7 +97,7 @@ namespace DWG2XMLRibbon
                                     // The first value is a format version. Only "1.0" is read;
                                     // other versions give empty data. An empty xrecord throws
                                     // here.
-                                    string version = ((object)recValues[0].Value).ToString();
+                                    string version = recValues[0].Value.ToString();
                                     switch (version)
                                     {
                                         case "1.0":
