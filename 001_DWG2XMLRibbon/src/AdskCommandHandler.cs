@@ -19,9 +19,9 @@ namespace DWG2XMLRibbon
             RibbonButton _button = parameter as RibbonButton;
             if (_button != null)
             {
-                // Queued to the active document's command line with activation, no echo; the last
-                // argument makes it wrap any running command. Nothing is sent when no document is
-                // active.
+                // Queued to the active document's command line; the flags activate the document,
+                // skip wrap-up for inactive documents and echo the command. Nothing is sent when no
+                // document is active.
                 Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument?.SendStringToExecute(
                     (string)_button.CommandParameter, true, false, true);
             }
